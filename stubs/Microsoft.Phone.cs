@@ -80,14 +80,11 @@ namespace Microsoft.Phone.Controls
         }
     }
 
-    /// <summary>
-    /// The phone's part: opens a page, taps its buttons, presses the back key, and records each
-    /// navigation that the page asks for (Navigate's address, or "GoBack").
-    /// </summary>
     public class PhoneApplicationFrame
     {
         /// <summary>Whether a page stands behind the open one; the host says.</summary>
         public bool CanGoBack { get; set; }
+        /// <summary>Each navigation that the page asked for: Navigate's address, or "GoBack".</summary>
         public List<string> Navigations { get; } = new List<string>();
         /// <summary>The open page; null once it is left.</summary>
         public PhoneApplicationPage Page { get; private set; }
