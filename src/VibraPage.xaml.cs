@@ -82,8 +82,7 @@ namespace Vibra
             {
                 NavigationService.Navigate(new Uri(navStr, UriKind.Relative));
             }
-
-            if (NavigationService.CanGoBack)
+            else if (NavigationService.CanGoBack)
             {
                 NavigationService.GoBack();
             }
@@ -92,9 +91,9 @@ namespace Vibra
         // the back button has been pressed
         protected override void OnNavigatingFrom(NavigatingCancelEventArgs e)
         {
-            // Every navigation away, back key included, stops vibrating. The bPaused flag keeps
-            // Stop from running twice.
-            if (!bPaused)
+            // Every navigation away, back key included, stops the worker once it was started, paused
+            // or not, so its thread does not wait on the pause event for ever.
+            if (!bFirstStart)
             {
                 vibraWorker.Stop();
                 bPaused = true;

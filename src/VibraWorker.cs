@@ -22,6 +22,7 @@ namespace Vibra
 
         public void Start()
         {
+            shutdownEvent.Reset();
             theThread = new Thread(DoWork);
             theThread.Start();
         }
@@ -34,6 +35,11 @@ namespace Vibra
         public void Resume()
         {
             pauseEvent.Set();
+            // After Stop the thread has ended, so a new one runs.
+            if (theThread != null && !theThread.IsAlive)
+            {
+                Start();
+            }
         }
 
         public void Stop()
@@ -58,7 +64,7 @@ namespace Vibra
             {
                 pauseEvent.WaitOne(Timeout.Infinite);
 
-                // A zero timeout polls without blocking. The shutdown event is never reset, so
+                // A zero timeout polls without blocking. Only Start resets the shutdown event, so
                 // after Stop the loop always exits on its next pass.
                 if (shutdownEvent.WaitOne(0))
                 {

@@ -69,13 +69,21 @@ public class VibraPageTests
     }
 
     [Fact]
-    public void DoneStopsTheMotorAndAsksForThePassFailPage()
+    public void DoneStopsTheMotorAndAsksForThePassFailPageAndStartRunsItOnReturn()
     {
-        frame.Tap(Open("context=CareTestSequence", "startStopButton"));
+        frame.CanGoBack = true;
+        Button startStop = Open("context=CareTestSequence", "startStopButton");
+        PhoneApplicationPage page = frame.Page;
+        frame.Tap(startStop);
         WaitForRuns(1);
-        frame.Tap((Button)frame.Page.FindName("doneButton"));
-        AssertNoMoreRuns();
+        frame.Tap((Button)page.FindName("doneButton"));
+        int runs = AssertNoMoreRuns();
         Assert.Equal(new[] { "/CareTestSequence;component/PassFailPage.xaml?id=Vibra Test" }, frame.Navigations);
+        // Back from the pass/fail page to the same page.
+        frame.Open(page, "");
+        frame.Tap(startStop);
+        WaitForRuns(runs + 1);
+        frame.PressBack();
     }
 
     [Fact]
