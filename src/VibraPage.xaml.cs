@@ -88,7 +88,7 @@ namespace Vibra
             }
         }
 
-        // the back button has been pressed
+        // the page is being left, by the back key or a navigation
         protected override void OnNavigatingFrom(NavigatingCancelEventArgs e)
         {
             // Every navigation away, back key included, stops the worker once it was started, paused
@@ -101,7 +101,7 @@ namespace Vibra
             base.OnNavigatingFrom(e);
         }
 
-        // we are re-entering from the back-button
+        // the page is opened, or re-entered from the back key
         protected override void OnNavigatedTo(NavigationEventArgs e)
         {
             // Coming back while still marked running means the worker is stopped here so it
@@ -121,7 +121,7 @@ namespace Vibra
             base.OnNavigatedTo(e);
         }
 
-        protected override void OnBackKeyPress(System.ComponentModel.CancelEventArgs e)
+        protected override void OnBackKeyPress(CancelEventArgs e)
         {
             base.OnBackKeyPress(e);
 
